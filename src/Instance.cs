@@ -99,7 +99,7 @@ namespace InstanceCreator_v3
             int[,] Demands = new int[20, 2];
             int[,] Setup_Costs = new int[3, 2];
             double[,,] Seasons = new double[3,3,12];
-            int[] Fixed_Costs = new int[3];
+            int[] Variable_Costs = new int[3];
 
             //INPUT FILES
             double Discount_Var = 0.9;
@@ -163,7 +163,7 @@ namespace InstanceCreator_v3
             {
                 var line = reader.ReadLine().Split('\t');
                 for (int i = 0; i < 3; i++)
-                    Fixed_Costs[i] = Convert.ToInt32(line[i]);
+                    Variable_Costs[i] = Convert.ToInt32(line[i]);
             }
 
             //RANDOM NUMBER GENERATOR
@@ -263,7 +263,7 @@ namespace InstanceCreator_v3
                 double Sum = 0;
                 for (int i = 0; i < 20 * Param_J; i++)
                 {
-                    Var += Fixed_Costs[ProductsTypes[i % 20] - 1] * cpu.Alphas[i];
+                    Var += Variable_Costs[ProductsTypes[i % 20] - 1] * cpu.Alphas[i];
                     Sum += cpu.Alphas[i];
                 }
                 Var = Sum == 1 ? Var : Var * Discount_Var;
