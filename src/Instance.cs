@@ -82,16 +82,11 @@ namespace InstanceCreator_v3
         /// Sizes come from the template tables: 20*Param_J products, 20*Param_J*Param_CPU units and
         /// 12*Param_T periods. For example, T=3, J=2, CPU=5 gives 36 periods, 40 products and 200
         /// units. Random draws are consumed in a fixed order, so reordering any step changes every
-        /// instance for a seed.
+        /// instance for a seed. Param_Max_Den is the max number of products that may use the same
+        /// CPU, used in the random draw.
         /// </summary>
-        public void CreateInstance (double Param_T_In, double Param_J_In, double Param_CPU_In, int Param_Max_Den_In, int Seed_In)
+        public void CreateInstance (double Param_T, double Param_J, double Param_CPU, int Param_Max_Den, int Seed)
         {
-            double Param_T = Param_T_In;
-            double Param_J = Param_J_In;
-            double Param_CPU = Param_CPU_In;
-            int Param_Max_Den = Param_Max_Den_In; //Max number of products that needs to use the same CPU - used in random
-            int Seed = Seed_In;
-
             bool Additional_CPU = false; //True de ifadesi dedicated CPU demeye denk geliyor.
 
             int[] ProductsTypes = new int[20];
@@ -316,11 +311,8 @@ namespace InstanceCreator_v3
             this.CPUs = CPUs;
         }
 
-        public void WriteInstance(string Path_In, int Seed_In)
+        public void WriteInstance(string Path, int Seed)
         {
-            var Path = Path_In;
-            var Seed = Seed_In;
-
             Directory.CreateDirectory(Path);
             // The path must end with a separator, since the seed is appended directly to it.
             using (var writer = new StreamWriter(Path + Seed + ".txt"))
